@@ -89,7 +89,7 @@ namespace LogSearchClient.Components
 
         /// <summary>
         /// Runs on every parameter update, including the first before any render, and opens the
-        /// dialog each time regardless of the ShowDownloadModal value.
+        /// dialog when ShowDownloadModal is true.
         /// </summary>
         protected override async Task OnParametersSetAsync()
         {
@@ -97,7 +97,10 @@ namespace LogSearchClient.Components
             // lets the component start without opening anything.
             try
             {
-                await _downloadModal!.Show();
+                if (ShowDownloadModal)
+                {
+                    await _downloadModal!.Show();
+                }
             }
             catch (Exception)
             {

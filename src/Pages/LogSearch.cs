@@ -1,4 +1,3 @@
-using BlazorContextMenu;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.WebAssembly.Hosting;
@@ -20,7 +19,7 @@ namespace LogSearchClient.Pages
 {
     [Route("/search")]
 #pragma warning disable CS8618 
-    public partial class LogSearch : ComponentBase
+    public partial class LogSearch : ComponentBase, IAsyncDisposable
     {
         /// <summary>
         /// The form binds straight into this request's filter object, so the instance must exist
