@@ -20,11 +20,14 @@ namespace Blazorise
 
         protected virtual string? CssClass => _class;
 
+        protected virtual string? Style => null;
+
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.OpenElement(0, _tag);
             builder.AddAttribute(1, "class", CssClass);
-            builder.AddContent(2, ChildContent);
+            builder.AddAttribute(2, "style", Style);
+            builder.AddContent(3, ChildContent);
             builder.CloseElement();
         }
     }
@@ -72,6 +75,11 @@ namespace Blazorise
     public class ModalBody : Block
     {
         public ModalBody() : base("div", "modal-body") { }
+
+        /// <summary>
+        /// Fills the height that a fullscreen ModalContent leaves.
+        /// </summary>
+        protected override string? Style => "flex:1";
     }
 
     public class ModalFooter : Block
