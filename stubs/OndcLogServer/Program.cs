@@ -81,13 +81,14 @@ app.MapGet("OndcLog/download_logs", async (string transaction_id, string email, 
 {
     var transaction = TransactionRecords(transaction_id);
     var fileName = $"logs-{Guid.NewGuid():N}.zip";
+    var indented = new JsonSerializerOptions { WriteIndented = true };
     using (var zip = ZipFile.Open(Path.Combine(downloadsDir, fileName), ZipArchiveMode.Create))
     {
         for (var i = 0; i < transaction.Count; i++)
         {
             using (var entry = zip.CreateEntry($"{ContextField(transaction[i], "action")}-{transaction[i].Id}.json").Open())
             {
-                JsonSerializer.Serialize(entry, transaction[i], new JsonSerializerOptions { WriteIndented = true });
+                JsonSerializer.Serialize(entry, transaction[i], indented);
             }
             await hub.Clients.Group(email).SendAsync(HubMethods.DOWNLOAD_PROGRESS_NOTIFICATION_METHOD, (i + 1) * 100.0 / transaction.Count);
         }
