@@ -66,11 +66,18 @@ namespace LogSearchClient.Pages
         /// </summary>
         private async void ConnectToHub()
         {
-            await _hubConn.StartAsync();
-            if (IsConnected())
+            try
             {
-                // Registers this page's email with the hub so the server can route progress to it.
-                await _hubConn.SendAsync("SetUserCredentials", _loggedInEmail);
+                await _hubConn.StartAsync();
+                if (IsConnected())
+                {
+                    // Registers this page's email with the hub so the server can route progress to it.
+                    await _hubConn.SendAsync("SetUserCredentials", _loggedInEmail);
+                }
+            }
+            catch (Exception ex)
+            {
+                await _jsRuntime.InvokeVoidAsync("alert", ex.Message);
             }
         }
 
@@ -123,14 +130,21 @@ namespace LogSearchClient.Pages
                 Console.WriteLine("***" + filters.EndDateIST.ToString());
             }
 
-            var result = await _http.PostAsJsonAsync("OndcLog/search", _searchLogsRequest);
-
-            if (result.IsSuccessStatusCode)
+            try
             {
-                var searchLogsResponseList = await result.Content.ReadFromJsonAsync<SearchLogsResponseList>();
-                _searchLogsResponseList = searchLogsResponseList;
+                var result = await _http.PostAsJsonAsync("OndcLog/search", _searchLogsRequest);
+
+                if (result.IsSuccessStatusCode)
+                {
+                    var searchLogsResponseList = await result.Content.ReadFromJsonAsync<SearchLogsResponseList>();
+                    _searchLogsResponseList = searchLogsResponseList;
+                }
             }
-            // On a failed status the previous results stay on screen.
+            catch (Exception ex)
+            {
+                await _jsRuntime.InvokeVoidAsync("alert", ex.Message);
+            }
+            // On a failed status or an error the previous results stay on screen.
             _isLoadingGrid = false;
         }
 
@@ -149,22 +163,31 @@ namespace LogSearchClient.Pages
             _detailsTransactionId = transaction_id;
             _detailsRowId = rowId;
 
-            var result = await _http.GetAsync("OndcLog/details?action=all&transaction_id=" + transaction_id);
-            // Clearing both ids hides the spinner before the result is checked, so it clears on
-            // failure too.
-            _detailsTransactionId = _detailsRowId = string.Empty;
-            StateHasChanged();
-            if (result.IsSuccessStatusCode)
+            try
             {
-                var serializerOptions = new JsonSerializerOptions()
+                var result = await _http.GetAsync("OndcLog/details?action=all&transaction_id=" + transaction_id);
+                // Clearing both ids hides the spinner before the result is checked, so it clears on
+                // failure too.
+                _detailsTransactionId = _detailsRowId = string.Empty;
+                StateHasChanged();
+                if (result.IsSuccessStatusCode)
                 {
-                    WriteIndented = true
-                };
+                    var serializerOptions = new JsonSerializerOptions()
+                    {
+                        WriteIndented = true
+                    };
 
-                var details = await result.Content.ReadFromJsonAsync<List<BaseCollectionItemResponse>>();
-                _transactionDetails = details;
-                _transactionDetailsJson = JsonSerializer.Serialize(_transactionDetails, serializerOptions);
-                await _modalRef.Show();
+                    var details = await result.Content.ReadFromJsonAsync<List<BaseCollectionItemResponse>>();
+                    _transactionDetails = details;
+                    _transactionDetailsJson = JsonSerializer.Serialize(_transactionDetails, serializerOptions);
+                    await _modalRef.Show();
+                }
+            }
+            catch (Exception ex)
+            {
+                _detailsTransactionId = _detailsRowId = string.Empty;
+                StateHasChanged();
+                await _jsRuntime.InvokeVoidAsync("alert", ex.Message);
             }
         }
 
@@ -174,25 +197,34 @@ namespace LogSearchClient.Pages
             // Empty transaction id routes the spinner to the timestamp column rather than the
             // transaction column.
             _detailsTransactionId = string.Empty;
-            var result = await _http.GetAsync($"OndcLog/id_details?action={action}&id=" + rowId);
-            _detailsRowId = string.Empty;
-            StateHasChanged();
-            if (result.IsSuccessStatusCode)
+            try
             {
-                var serializerOptions = new JsonSerializerOptions()
+                var result = await _http.GetAsync($"OndcLog/id_details?action={action}&id=" + rowId);
+                _detailsRowId = string.Empty;
+                StateHasChanged();
+                if (result.IsSuccessStatusCode)
                 {
-                    WriteIndented = true
-                };
+                    var serializerOptions = new JsonSerializerOptions()
+                    {
+                        WriteIndented = true
+                    };
 
-                var details = await result.Content.ReadFromJsonAsync<List<BaseCollectionItemResponse>>();
-                _transactionDetails = details;
-                _transactionDetailsJson = JsonSerializer.Serialize(_transactionDetails, serializerOptions);
-                await _modalRef.Show();
+                    var details = await result.Content.ReadFromJsonAsync<List<BaseCollectionItemResponse>>();
+                    _transactionDetails = details;
+                    _transactionDetailsJson = JsonSerializer.Serialize(_transactionDetails, serializerOptions);
+                    await _modalRef.Show();
+                }
+                else
+                {
+                    var errorRes = result.ReasonPhrase;
+                    await _jsRuntime.InvokeAsync<string>("alert", errorRes);
+                }
             }
-            else
+            catch (Exception ex)
             {
-                var errorRes = result.ReasonPhrase;
-                await _jsRuntime.InvokeAsync<string>("alert", errorRes);
+                _detailsRowId = string.Empty;
+                StateHasChanged();
+                await _jsRuntime.InvokeVoidAsync("alert", ex.Message);
             }
         }
 
