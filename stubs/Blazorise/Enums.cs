@@ -28,7 +28,6 @@ namespace Blazorise
     public enum TextAlignment
     {
         Start,
-        Center,
-        End
+        Center
     }
 }
