@@ -148,7 +148,7 @@ namespace LogSearchClient.Pages
             _isLoadingGrid = false;
         }
 
-        private async Task ClearFitersClicked()
+        private async Task ClearFiltersClicked()
         {
             _searchLogsRequest.FieldFiltersDto.ResetFilters();
             await Task.Delay(1);
