@@ -136,8 +136,7 @@ namespace LogSearchClient.Pages
 
                 if (result.IsSuccessStatusCode)
                 {
-                    var searchLogsResponseList = await result.Content.ReadFromJsonAsync<SearchLogsResponseList>();
-                    _searchLogsResponseList = searchLogsResponseList;
+                    _searchLogsResponseList = await result.Content.ReadFromJsonAsync<SearchLogsResponseList>();
                 }
             }
             catch (Exception ex)
@@ -177,8 +176,7 @@ namespace LogSearchClient.Pages
                         WriteIndented = true
                     };
 
-                    var details = await result.Content.ReadFromJsonAsync<List<BaseCollectionItemResponse>>();
-                    _transactionDetails = details;
+                    _transactionDetails = await result.Content.ReadFromJsonAsync<List<BaseCollectionItemResponse>>();
                     _transactionDetailsJson = JsonSerializer.Serialize(_transactionDetails, serializerOptions);
                     await _modalRef.Show();
                 }
@@ -209,15 +207,13 @@ namespace LogSearchClient.Pages
                         WriteIndented = true
                     };
 
-                    var details = await result.Content.ReadFromJsonAsync<List<BaseCollectionItemResponse>>();
-                    _transactionDetails = details;
+                    _transactionDetails = await result.Content.ReadFromJsonAsync<List<BaseCollectionItemResponse>>();
                     _transactionDetailsJson = JsonSerializer.Serialize(_transactionDetails, serializerOptions);
                     await _modalRef.Show();
                 }
                 else
                 {
-                    var errorRes = result.ReasonPhrase;
-                    await _jsRuntime.InvokeAsync<string>("alert", errorRes);
+                    await _jsRuntime.InvokeAsync<string>("alert", result.ReasonPhrase);
                 }
             }
             catch (Exception ex)
