@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using System;
-using System.Reflection.Emit;
 using System.Threading.Tasks;
 
 namespace LogSearchClient.Components
@@ -16,7 +15,7 @@ namespace LogSearchClient.Components
         public bool ShowDownloadModal { get; set; } = false;
 
         /// <summary>
-        /// Never read or written by the shown code.
+        /// Never read or written.
         /// </summary>
         private int _downloadPercent;
 
@@ -72,9 +71,7 @@ namespace LogSearchClient.Components
             // The reference is filled only after the first render, so _downloadModal is null
             // during the very first parameter pass.
             __builder.AddComponentReferenceCapture(25, (__value) => {
-                #pragma warning disable 436
                 _downloadModal = (Blazorise.Modal)__value;
-                #pragma warning restore 436
             });
             __builder.CloseComponent();
         }
